@@ -250,9 +250,8 @@ namespace PrinoVex.Recovery.EdbExportLib
                 {
                     p_objEMLMail.LocalDate = p_objEdbMail.SentOn;
                 }
-                // An attachment with no data is skipped unless it is embedded. Names containing
-                // ".vxd", ".sys" or ".lib" anywhere are skipped too; the substring test also drops
-                // a name such as "notes.library.txt".
+                // An attachment with no data is skipped unless it is embedded. Names ending in
+                // ".vxd", ".sys" or ".lib" are skipped too; "notes.library.txt" is kept.
                 if (p_objEdbMail.Attachments != null && p_objEdbMail.Attachments.Length > 0)
                 {
                     foreach (EdbAttachment objEdbAttachment in p_objEdbMail.Attachments)
@@ -261,7 +260,7 @@ namespace PrinoVex.Recovery.EdbExportLib
                         {
                             if (objEdbAttachment.m_btAttachmentData != null || objEdbAttachment.IsEmbedded)
                             {
-                                if (!(objEdbAttachment.m_strAttachmentFileName.Contains(".vxd") || objEdbAttachment.m_strAttachmentFileName.Contains(".sys") || objEdbAttachment.m_strAttachmentFileName.Contains(".lib")))
+                                if (!(objEdbAttachment.m_strAttachmentFileName.EndsWith(".vxd") || objEdbAttachment.m_strAttachmentFileName.EndsWith(".sys") || objEdbAttachment.m_strAttachmentFileName.EndsWith(".lib")))
                                 {
                                     // Each attachment has its own handler, so one that fails is
                                     // logged at Debug and the remaining attachments are still
@@ -344,7 +343,7 @@ namespace PrinoVex.Recovery.EdbExportLib
         /// Replaces each character from Path.GetInvalidFileNameChars with '_', keeping the length
         /// unchanged. The input must not be null.
         /// </summary>
-        private static string RemoveInvalidFilePathChars(string f_strFileName)
+        internal static string RemoveInvalidFilePathChars(string f_strFileName)
         {
             char[] objInvChars = System.IO.Path.GetInvalidFileNameChars();
 
@@ -408,9 +407,23 @@ namespace PrinoVex.Recovery.EdbExportLib
                     }
 
 
-                    // Unlike the top-level mail, the byte body here is always decoded as UTF-8 and
-                    // stored as the plain Body.
-                    p_objEMLMail.Body = System.Text.Encoding.UTF8.GetString(p_objEdbMessage.bytArrMessageBody);
+                    // As in the top-level mail: the stored code page, else the charset named in
+                    // the body, else UTF-8; the decoded bytes are the HTML body.
+                    System.Text.Encoding enc = null;
+                    if (p_objEdbMessage.InternetCodePageID != -1)
+                    {
+                        enc = Encoding.GetEncoding(p_objEdbMessage.InternetCodePageID);
+                    }
+                    else if (strDecodedCharSet.Contains("unicode") || strDecodedCharSet.Trim() == "")
+                    {
+                        enc = Encoding.GetEncoding("utf-8");
+                    }
+                    else
+                    {
+                        enc = System.Text.Encoding.GetEncoding(strDecodedCharSet);
+                        p_objEMLMail.Charset = strDecodedCharSet;
+                    }
+                    p_objEMLMail.HTMLBody = enc.GetString(p_objEdbMessage.bytArrMessageBody);
                     #endregion
 
                 }
@@ -549,7 +562,7 @@ namespace PrinoVex.Recovery.EdbExportLib
                         {
                             if (objEdbAttachment.m_btAttachmentData != null || objEdbAttachment.IsEmbedded)
                             {
-                                if (!(objEdbAttachment.m_strAttachmentFileName.Contains(".vxd") || objEdbAttachment.m_strAttachmentFileName.Contains(".sys") || objEdbAttachment.m_strAttachmentFileName.Contains(".lib")))
+                                if (!(objEdbAttachment.m_strAttachmentFileName.EndsWith(".vxd") || objEdbAttachment.m_strAttachmentFileName.EndsWith(".sys") || objEdbAttachment.m_strAttachmentFileName.EndsWith(".lib")))
                                 {
                                     try
                                     {

@@ -89,6 +89,7 @@ namespace PrinoVex.Recovery.EDB.Controls
             this.objExportOptions.ExportMailboxesClicked += new ExportOptions.ExportMailboxesEventHandler(this.ExportMailboxes);
             this.objExportOptions.ExportMailboxesToExchangeClicked += new ExportOptions.ExportMailboxesToExchangeEventHandler(this.ExportMailboxesToExchange);
             this.objExportToExchange = new ExportToExchange();
+            this.AddExportOptionsUserControl();
         }
 
         
@@ -304,6 +305,7 @@ namespace PrinoVex.Recovery.EDB.Controls
         {
             // Both option controls are hidden rather than removed. The progress control is added
             // on top of them without clearing Controls.
+            this.m_hshSelectedMailboxes = ce.m_hshMailboxes;
             this.objExportOptions.Visible = false;
             this.objExportToExchange.Visible = false;
 
@@ -322,6 +324,7 @@ namespace PrinoVex.Recovery.EDB.Controls
             {
                 this.objExportProgress = new ExportProgress("", this.IsPublicStore);
             }
+            this.objExportProgress.ExportCompleted += new ExportProgress.ExportCompletedEventHandler(this.ShowExportCompleteAlert);
             // The grid rows must exist before StartExport runs, because the progress control
             // reports into them.
             this.AddSelectedMailboxesToExportGrid();
@@ -351,10 +354,9 @@ namespace PrinoVex.Recovery.EDB.Controls
                 {
                     this.objExportToExchange.Visible = false;
                 }
-                // The choice between disk and Exchange here reads the static ExportOptions flag,
-                // not this view's IsExportToExchange field. An empty path is passed to
-                // ExportProgress for the Exchange case.
-                if (!ExportOptions.m_blIsExportToExchange)
+                // This view's IsExportToExchange chooses between disk and Exchange. An empty path
+                // is passed to ExportProgress for the Exchange case.
+                if (!this.IsExportToExchange)
                 {
                     // CreateDirectory does nothing if the folder already exists, so re-running
                     // into the same path does not fail.
@@ -365,6 +367,7 @@ namespace PrinoVex.Recovery.EDB.Controls
                 {
                     this.objExportProgress = new ExportProgress("", this.IsPublicStore);
                 }
+                this.objExportProgress.ExportCompleted += new ExportProgress.ExportCompletedEventHandler(this.ShowExportCompleteAlert);
                 this.AddSelectedMailboxesToExportGrid();
                 this.Controls.Add(this.objExportProgress);
                 this.objExportProgress.Dock = DockStyle.Fill;
@@ -392,10 +395,11 @@ namespace PrinoVex.Recovery.EDB.Controls
 
         /// <summary>
         /// A confirmed Exchange export goes through the same path as a disk export.
-        /// IsExportToExchange decides which branch runs.
+        /// IsExportToExchange decides which branch runs, so it is set here.
         /// </summary>
         private void objExportToExchange_ExportMailboxesClicked(object sender, ExportClickedEventArgs cee)
         {
+            this.IsExportToExchange = true;
             this.ExportMailboxes(sender, cee);
         }
         
@@ -422,7 +426,7 @@ namespace PrinoVex.Recovery.EDB.Controls
             // event handlers belong to fresh instances. The grid is then refilled and the options
             // view is shown again.
             this.ExportToExchangeOptions();
-            this.ExportClickedMethod(sender, cee);
+            this.ExportToExchangeBackClickedMethod(sender, cee);
             this.AddExportOptionsUserControl();
         }
 
