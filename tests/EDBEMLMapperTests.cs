@@ -59,10 +59,9 @@ namespace Tests
             Assert.Equal("Hello", objMail.TextBody.TrimEnd());
             Assert.Equal("Greetings", objMail.Subject);
             Assert.Equal(new DateTime(2026, 11, 20, 9, 15, 0), objMail.Date.LocalDateTime);
-            Assert.Equal("Alice", objMail.From.Mailboxes.Single().Name);
-            Assert.Equal(new[] { "bob@example.com", "" }, objMail.To.Mailboxes.Select(m => m.Address));
-            Assert.Equal("Carol", objMail.To.Mailboxes.Last().Name);
-            Assert.Equal("dan@example.com", objMail.Cc.Mailboxes.Single().Address);
+            Assert.Equal("Alice <>", objMail.Headers["From"]);
+            Assert.Equal("bob@example.com, Carol <>", objMail.Headers["To"]);
+            Assert.Equal("dan@example.com", objMail.Headers["Cc"]);
         }
 
         [Fact]

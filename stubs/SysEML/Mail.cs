@@ -105,7 +105,7 @@ namespace SysEML
         }
 
         /// <summary>
-        /// Adds each non-empty part of the comma list: an address as it stands, else a name.
+        /// Adds each non-empty part of the comma list: an address when it has an @, else a name.
         /// </summary>
         private static void AddAddresses(InternetAddressList p_objList, string p_strList)
         {
@@ -116,7 +116,7 @@ namespace SysEML
                 {
                     continue;
                 }
-                p_objList.Add(MailboxAddress.TryParse(strPart, out objAddress) ? objAddress : new MailboxAddress(strPart.Trim(), ""));
+                p_objList.Add(strPart.Contains("@") && MailboxAddress.TryParse(strPart, out objAddress) ? objAddress : new MailboxAddress(strPart.Trim(), ""));
             }
         }
     }
