@@ -172,8 +172,9 @@ namespace Tests
             OnUiThread(() =>
             {
                 string strDestination = NewDirectory();
-                ExportView objView = new ExportView(OpenSample(), false, new Hashtable { { "Inbox", "1A01" } }, strDestination);
-                objView.Show();
+                Frmain objMain = OpenSample();
+                objMain.ExportChosenItems(new Hashtable { { "Inbox", "1A01" } }, strDestination);
+                ExportView objView = objMain.OwnedForms.OfType<ExportView>().Single();
                 Assert.Equal(new[] { "3" }, Column(WaitForExport(objView), 2));
                 Assert.Equal(new[] { "Inbox/Friday menu.eml", "Inbox/Projects/Project plan.eml", "Inbox/Quarterly figures.eml" }, Files(strDestination));
             });
@@ -236,8 +237,9 @@ namespace Tests
             OnUiThread(() =>
             {
                 string strServer = Guid.NewGuid().ToString();
-                ExportView objView = new ExportView(OpenSample(), false, new Hashtable { { "Mailbox - Bob Jones\\Inbox", "901" } }, "");
-                objView.Show();
+                Frmain objMain = OpenSample();
+                objMain.ExportChosenItems(new Hashtable { { "Mailbox - Bob Jones\\Inbox", "901" } }, "");
+                ExportView objView = objMain.OwnedForms.OfType<ExportView>().Single();
                 ExportToExchange objExchange = Shown<ExportToExchange>(objView);
                 objExchange.dataGridViewServers.Rows[0].Cells[1].Value = strServer;
                 objExchange.buttonExport.PerformClick();

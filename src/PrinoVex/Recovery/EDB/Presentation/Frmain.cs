@@ -217,7 +217,7 @@ namespace PrinoVex.Recovery.EDB.Presentation
             {
                 if (objDialog.ShowDialog(this) == DialogResult.OK)
                 {
-                    new ExportView(this, this.m_blIsPublicStore, hshItems, objDialog.SelectedPath).Show(this);
+                    this.ExportChosenItems(hshItems, objDialog.SelectedPath);
                 }
             }
         }
@@ -230,8 +230,21 @@ namespace PrinoVex.Recovery.EDB.Presentation
             Hashtable hshItems = this.GetChosenItems();
             if (hshItems != null)
             {
-                new ExportView(this, this.m_blIsPublicStore, hshItems, "").Show(this);
+                this.ExportChosenItems(hshItems, "");
             }
+        }
+
+        /// <summary>
+        /// Opens the export window for the chosen mailboxes or folders: straight at the export
+        /// into the folder, or at the Exchange servers when the folder is empty.
+        /// </summary>
+        internal void ExportChosenItems(Hashtable p_hshItems, string p_strDestination)
+        {
+            ExportView objView = new ExportView(this, this.m_blIsPublicStore, p_hshItems, p_strDestination);
+            // Mono tells another thread that the window needs no Invoke until its handle is made,
+            // so the handle is made before Load starts the export thread.
+            IntPtr ptrHandle = objView.Handle;
+            objView.Show(this);
         }
 
         #endregion
