@@ -12,6 +12,7 @@ using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
+using Message = PrinoVex.Recovery.EDB.Message;
 
 namespace Tests
 {
@@ -119,13 +120,42 @@ namespace Tests
 
         /// <summary>
         /// Waits until the export window's progress grid shows every row done, and returns it.
+        /// The "finished" alert runs on the export's own thread: it is awaited without drawing here,
+        /// since Mono crashes when two threads draw at once, and closed.
         /// </summary>
         private static DataGridView WaitForExport(ExportView p_objView)
         {
             WaitFor(() => p_objView.Controls.OfType<ExportProgress>().Any());
+            Stopwatch objWatch = Stopwatch.StartNew();
+            Form objAlert;
+            while ((objAlert = Alert()) == null)
+            {
+                Assert.True(objWatch.Elapsed < TimeSpan.FromSeconds(60), "no alert");
+                Thread.Sleep(10);
+            }
+            objAlert.BeginInvoke(new MethodInvoker(objAlert.Close));
+            while (Alert() != null)
+            {
+                Thread.Sleep(10);
+            }
             DataGridView objGrid = p_objView.Controls.OfType<ExportProgress>().Single().dataGridViewExport;
             WaitFor(() => Column(objGrid, 1).All(s => s == "Completed"));
             return objGrid;
+        }
+
+        /// <summary>
+        /// The program's alert, once its window is made; null while there is none.
+        /// </summary>
+        private static Form Alert()
+        {
+            try
+            {
+                return Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Text == Message.PRODUCT_NAME && f.IsHandleCreated);
+            }
+            catch (InvalidOperationException)
+            {
+                return null;
+            }
         }
 
         private static string NewDirectory()
