@@ -31,9 +31,13 @@ namespace Tests
         [Fact]
         public void HtmlBodyIsDecodedWithTheCharsetItNames()
         {
-            MimeMessage objMail = Export(new EdbMessage { bytArrMessageBody = Encoding.GetEncoding(1252).GetBytes(HTML) });
-            Assert.Contains("Caf\u00e9", objMail.HtmlBody);
-            Assert.Equal("windows-1252", ((TextPart)objMail.Body).ContentType.Charset);
+            // As the meta tag's content, quoted, and ending at a line break before a later quote.
+            foreach (string strHtml in new[] { HTML, "<meta charset=\"windows-1252\"><p>Caf\u00e9</p>", "charset=windows-1252\r\n<p class=\"x\">Caf\u00e9</p>" })
+            {
+                MimeMessage objMail = Export(new EdbMessage { bytArrMessageBody = Encoding.GetEncoding(1252).GetBytes(strHtml) });
+                Assert.Contains("Caf\u00e9", objMail.HtmlBody);
+                Assert.Equal("windows-1252", ((TextPart)objMail.Body).ContentType.Charset);
+            }
         }
 
         [Fact]
@@ -84,13 +88,18 @@ namespace Tests
                 {
                     new EdbAttachment { m_strAttachmentFileName = "driver.sys", m_btAttachmentData = bytData },
                     new EdbAttachment { m_strAttachmentFileName = "notes.library.txt", m_btAttachmentData = bytData },
-                    new EdbAttachment { m_strAttachmentFileName = "inner.eml", IsEmbedded = true, Message = new EdbMessage { bytArrMessageBody = Encoding.GetEncoding(1252).GetBytes(HTML) } }
+                    new EdbAttachment { m_strAttachmentFileName = "inner.eml", IsEmbedded = true, Message = new EdbMessage { bytArrMessageBody = Encoding.GetEncoding(1252).GetBytes(HTML) } },
+                    // Embedded messages with no file name, one inside the other.
+                    new EdbAttachment { IsEmbedded = true, Message = new EdbMessage { strSubject = "Mid", MessageBody = "mid", Attachments = new[] { new EdbAttachment { IsEmbedded = true, Message = new EdbMessage { strSubject = "Deep", MessageBody = "deep" } } } } }
                 }
             });
             Assert.Equal(new[] { "notes.library.txt" }, objMail.Attachments.OfType<MimePart>().Select(p => p.FileName));
-            MimeMessage objInner = objMail.Attachments.OfType<MessagePart>().Single().Message;
+            MessagePart[] arrMessages = objMail.Attachments.OfType<MessagePart>().ToArray();
+            Assert.Equal(2, arrMessages.Length);
+            MimeMessage objInner = arrMessages[0].Message;
             Assert.Contains("Caf\u00e9", objInner.HtmlBody);
             Assert.Equal("windows-1252", ((TextPart)objInner.Body).ContentType.Charset);
+            Assert.Equal("Deep", arrMessages[1].Message.Attachments.OfType<MessagePart>().Single().Message.Subject);
         }
 
         [Fact]

@@ -62,22 +62,18 @@ namespace PrinoVex.Recovery.EdbExportLib
                     System.Text.Encoding enc = null;
                     if (intIndex != -1)
                     {
-                        // intIndex now points at the first character of the value. The value ends
-                        // at the next quote, else the next semicolon, else the next space; with
-                        // none of these the charset stays empty. Example: in content="text/html;
-                        // charset=windows-1252"> the value runs up to the closing quote, giving
-                        // "windows-1252".
+                        // intIndex now points at the first character of the value, past a quote
+                        // that opens it. The value ends at the first quote, semicolon, space, '>'
+                        // or line break; with none of these the charset stays empty. Example: in
+                        // content="text/html; charset=windows-1252"> the value runs up to the
+                        // closing quote, giving "windows-1252".
                         intIndex += strMatchCharset.Length;
+                        if (intIndex < strMailBody_Temp.Length && (strMailBody_Temp[intIndex] == '"' || strMailBody_Temp[intIndex] == '\''))
+                        {
+                            intIndex++;
+                        }
 
-                        intTemp = strMailBody_Temp.IndexOf("\"", intIndex + 1);
-                        if (intTemp == -1)
-                        {
-                            intTemp = strMailBody_Temp.IndexOf(";", intIndex + 1);
-                        }
-                        if (intTemp == -1)
-                        {
-                            intTemp = strMailBody_Temp.IndexOf(" ", intIndex + 1);
-                        }
+                        intTemp = strMailBody_Temp.IndexOfAny(new char[] { '"', '\'', ';', ' ', '>', '\r', '\n' }, intIndex + 1);
                         if (intTemp != -1 && intTemp > intIndex)
                         {
                             intAddToIndex = intTemp - intIndex;
@@ -260,7 +256,7 @@ namespace PrinoVex.Recovery.EdbExportLib
                         {
                             if (objEdbAttachment.m_btAttachmentData != null || objEdbAttachment.IsEmbedded)
                             {
-                                if (!(objEdbAttachment.m_strAttachmentFileName.EndsWith(".vxd") || objEdbAttachment.m_strAttachmentFileName.EndsWith(".sys") || objEdbAttachment.m_strAttachmentFileName.EndsWith(".lib")))
+                                if (objEdbAttachment.m_strAttachmentFileName == null || !(objEdbAttachment.m_strAttachmentFileName.EndsWith(".vxd") || objEdbAttachment.m_strAttachmentFileName.EndsWith(".sys") || objEdbAttachment.m_strAttachmentFileName.EndsWith(".lib")))
                                 {
                                     // Each attachment has its own handler, so one that fails is
                                     // logged at Debug and the remaining attachments are still
@@ -385,16 +381,12 @@ namespace PrinoVex.Recovery.EdbExportLib
                     if (intIndex != -1)
                     {
                         intIndex += strMatchCharset.Length;
+                        if (intIndex < strMailBody_Temp.Length && (strMailBody_Temp[intIndex] == '"' || strMailBody_Temp[intIndex] == '\''))
+                        {
+                            intIndex++;
+                        }
 
-                        intTemp = strMailBody_Temp.IndexOf("\"", intIndex + 1);
-                        if (intTemp == -1)
-                        {
-                            intTemp = strMailBody_Temp.IndexOf(";", intIndex + 1);
-                        }
-                        if (intTemp == -1)
-                        {
-                            intTemp = strMailBody_Temp.IndexOf(" ", intIndex + 1);
-                        }
+                        intTemp = strMailBody_Temp.IndexOfAny(new char[] { '"', '\'', ';', ' ', '>', '\r', '\n' }, intIndex + 1);
                         if (intTemp != -1 && intTemp > intIndex)
                         {
                             intAddToIndex = intTemp - intIndex;
@@ -562,7 +554,7 @@ namespace PrinoVex.Recovery.EdbExportLib
                         {
                             if (objEdbAttachment.m_btAttachmentData != null || objEdbAttachment.IsEmbedded)
                             {
-                                if (!(objEdbAttachment.m_strAttachmentFileName.EndsWith(".vxd") || objEdbAttachment.m_strAttachmentFileName.EndsWith(".sys") || objEdbAttachment.m_strAttachmentFileName.EndsWith(".lib")))
+                                if (objEdbAttachment.m_strAttachmentFileName == null || !(objEdbAttachment.m_strAttachmentFileName.EndsWith(".vxd") || objEdbAttachment.m_strAttachmentFileName.EndsWith(".sys") || objEdbAttachment.m_strAttachmentFileName.EndsWith(".lib")))
                                 {
                                     try
                                     {
@@ -585,6 +577,11 @@ namespace PrinoVex.Recovery.EdbExportLib
                                             m.Save(strPath + "\\" + strTempSubject + ".eml");
                                             byte[] byt = m.GetContent(strPath + "\\" + strTempSubject + ".eml");
                                             p_objEMLMail.AttachMessage(byt);
+
+                                            if (File.Exists(strPath + "\\" + strTempSubject + ".eml"))
+                                            {
+                                                File.Delete(strPath + "\\" + strTempSubject + ".eml");
+                                            }
                                         }
                                         else
                                         {

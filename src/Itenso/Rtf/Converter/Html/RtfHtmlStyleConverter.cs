@@ -46,9 +46,9 @@ namespace Itenso.Rtf.Converter.Html
             // font size in points (half-points in RTF)
             if (visualTextFormat.FontSize > 0)
             {
-                // RTF sizes are in half-points, so FontSize 24 becomes "12pt". A zero size leaves
-                // FontSize unset.
-                convertStyle.FontSize = (visualTextFormat.FontSize / 2) + "pt";
+                // RTF sizes are in half-points, so FontSize 24 becomes "12pt" and 21 "10.5pt". A
+                // zero size leaves FontSize unset.
+                convertStyle.FontSize = (visualTextFormat.FontSize / 2.0).ToString(System.Globalization.CultureInfo.InvariantCulture) + "pt";
             }
 
             return convertStyle;

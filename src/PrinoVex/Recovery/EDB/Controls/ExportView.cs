@@ -33,6 +33,8 @@ namespace PrinoVex.Recovery.EDB.Controls
 
         private TagProperties objTag;
 
+        private Frmain m_objFrmMain;
+
         private string m_strDestinationPath;
 
         public bool IsPublicStore;
@@ -40,14 +42,18 @@ namespace PrinoVex.Recovery.EDB.Controls
         public bool IsExportToExchange;
 
         /// <summary>
-        /// The designer container is disposed only on an explicit Dispose call, not during
-        /// finalization.
+        /// The designer container is disposed, and the main form's Export click let go, only on an
+        /// explicit Dispose call, not during finalization.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             if (disposing && this.components != null)
             {
                 this.components.Dispose();
+            }
+            if (disposing && this.m_objFrmMain != null)
+            {
+                this.m_objFrmMain.ExportClicked -= new Frmain.ExportClickedEventHandler(this.ExportClickedMethod);
             }
             base.Dispose(disposing);
         }
@@ -83,7 +89,8 @@ namespace PrinoVex.Recovery.EDB.Controls
             this.InitializeComponent();
             this.IsPublicStore = p_blIsPublicStore;
             // The view listens to the main form's Export click so it can fill the selection grid
-            // whenever that event fires.
+            // whenever that event fires, until the view is disposed.
+            this.m_objFrmMain = m_objFrmMain;
             m_objFrmMain.ExportClicked += new Frmain.ExportClickedEventHandler(this.ExportClickedMethod);
             this.objExportOptions = new ExportOptions();
             this.objExportOptions.ExportMailboxesClicked += new ExportOptions.ExportMailboxesEventHandler(this.ExportMailboxes);
@@ -116,6 +123,7 @@ namespace PrinoVex.Recovery.EDB.Controls
             }
 
             this.m_hshSelectedMailboxes = p_hshFolderList;
+            this.m_objFrmMain = m_objFrmMain;
             m_objFrmMain.ExportClicked += new Frmain.ExportClickedEventHandler(this.ExportClickedMethod);
             this.objExportOptions = new ExportOptions();
             this.objExportOptions.ExportMailboxesClicked += new ExportOptions.ExportMailboxesEventHandler(this.ExportMailboxes);

@@ -39,9 +39,10 @@ namespace PrinoVex.Recovery.EDB.Presentation
 				Application.Run(new Frmain());
 				return;
 			}
-			catch(Exception)
+			catch(Exception ex)
 			{
-
+                EdbExportLib.EdbEngineExporter.m_objLogFile.Fatal(ex.Message);
+                EdbExportLib.EdbEngineExporter.m_objLogFile.Fatal(ex.StackTrace);
 			}
 		}
 
