@@ -15,12 +15,10 @@ namespace PrinoVex.Recovery.Edb
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int Compare(object x, object y)
         {
-            string str = x.ToString();
-            string str2 = y.ToString();
             // Both texts are parsed as base-16 IntX values, so "FF" sorts after "1A" by magnitude
             // and length is not limited; non-hex text makes Parse throw.
-            IntX left = IntX.Parse(str, (uint) 0x10);
-            IntX right = IntX.Parse(str2, (uint) 0x10);
+            IntX left = IntX.Parse(x.ToString(), 0x10);
+            IntX right = IntX.Parse(y.ToString(), 0x10);
             // IntX values are ordered through the culture-bound Comparer; culture only matters for
             // strings.
             return this._comparer.Compare(left, right);
