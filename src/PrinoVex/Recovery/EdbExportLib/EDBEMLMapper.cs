@@ -139,11 +139,10 @@ namespace PrinoVex.Recovery.EdbExportLib
                     Itenso.Rtf.Converter.Image.RtfVisualImageAdapter vImageAdapter = new Itenso.Rtf.Converter.Image.RtfVisualImageAdapter(settings.ImageFileNamePattern, settings.ImageFormat);
                     Itenso.Rtf.IRtfGroup rtfStructure = ParseRtf(strApplicationPath + "\\Temp.rtf");
                     Itenso.Rtf.IRtfDocument rtfDocument = InterpretRtf(rtfStructure, vImageAdapter);
-                    // ParseRtf, InterpretRtf and ConvertHmtl each catch every exception and return
+                    // ParseRtf, InterpretRtf and ConvertHtml each catch every exception and return
                     // null. A failed conversion therefore leaves a null HTML body instead of
                     // aborting the mail.
-                    string Html = ConvertHmtl(rtfDocument, vImageAdapter);
-                    p_objEMLMail.HTMLBody = Html;
+                    p_objEMLMail.HTMLBody = ConvertHtml(rtfDocument, vImageAdapter);
                     if (File.Exists(strApplicationPath + "\\Temp.rtf"))
                     {
                         File.Delete(strApplicationPath + "\\Temp.rtf");
@@ -444,8 +443,7 @@ namespace PrinoVex.Recovery.EdbExportLib
                     Itenso.Rtf.Converter.Image.RtfVisualImageAdapter vImageAdapter = new Itenso.Rtf.Converter.Image.RtfVisualImageAdapter(settings.ImageFileNamePattern, settings.ImageFormat);
                     Itenso.Rtf.IRtfGroup rtfStructure = ParseRtf(strApplicationPath + "\\Temp.rtf");
                     Itenso.Rtf.IRtfDocument rtfDocument = InterpretRtf(rtfStructure, vImageAdapter);
-                    string Html = ConvertHmtl(rtfDocument, vImageAdapter);
-                    p_objEMLMail.HTMLBody = Html;
+                    p_objEMLMail.HTMLBody = ConvertHtml(rtfDocument, vImageAdapter);
                     if (File.Exists(strApplicationPath + "\\Temp.rtf"))
                     {
                         File.Delete(strApplicationPath + "\\Temp.rtf");
@@ -687,7 +685,7 @@ namespace PrinoVex.Recovery.EdbExportLib
         /// Builds HTML from the interpreted document using the shared settings. Returns null on any
         /// failure.
         /// </summary>
-        static string ConvertHmtl(Itenso.Rtf.IRtfDocument rtfDocument, Itenso.Rtf.Converter.Image.IRtfVisualImageAdapter imageAdapter)
+        static string ConvertHtml(Itenso.Rtf.IRtfDocument rtfDocument, Itenso.Rtf.Converter.Image.IRtfVisualImageAdapter imageAdapter)
         {
             try
             {
@@ -725,8 +723,7 @@ namespace PrinoVex.Recovery.EdbExportLib
 
                 // conversion
                 Itenso.Rtf.Converter.Html.RtfHtmlConverter converter = new Itenso.Rtf.Converter.Html.RtfHtmlConverter(rtfDocument, convertSettings);
-                string strHtml = converter.Convert();
-                return strHtml;
+                return converter.Convert();
             }
             catch (Exception)
             {
