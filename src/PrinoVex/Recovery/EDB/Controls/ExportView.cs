@@ -82,16 +82,16 @@ namespace PrinoVex.Recovery.EDB.Controls
         /// <summary>
         /// Constructor
         /// </summary>
-        /// <param name="m_objFrmMain">Main Form</param>
-        public ExportView(Frmain m_objFrmMain, bool p_blIsPublicStore)
+        /// <param name="p_objFrmMain">Main Form</param>
+        public ExportView(Frmain p_objFrmMain, bool p_blIsPublicStore)
         {
             this.objTag = new TagProperties();
             this.InitializeComponent();
             this.IsPublicStore = p_blIsPublicStore;
             // The view listens to the main form's Export click so it can fill the selection grid
             // whenever that event fires, until the view is disposed.
-            this.m_objFrmMain = m_objFrmMain;
-            m_objFrmMain.ExportClicked += new Frmain.ExportClickedEventHandler(this.ExportClickedMethod);
+            this.m_objFrmMain = p_objFrmMain;
+            p_objFrmMain.ExportClicked += new Frmain.ExportClickedEventHandler(this.ExportClickedMethod);
             this.objExportOptions = new ExportOptions();
             this.objExportOptions.ExportMailboxesClicked += new ExportOptions.ExportMailboxesEventHandler(this.ExportMailboxes);
             this.objExportOptions.ExportMailboxesToExchangeClicked += new ExportOptions.ExportMailboxesToExchangeEventHandler(this.ExportMailboxesToExchange);
@@ -103,9 +103,9 @@ namespace PrinoVex.Recovery.EDB.Controls
         /// <summary>
         ///  Constructor
         /// </summary>
-        /// <param name="m_objFrmMain">Main Form</param>
-        /// <param name="m_hshMailboxes">List of selected mailboxes</param>
-        public ExportView(Frmain m_objFrmMain, bool p_blIsPublicStore, Hashtable p_hshFolderList, string p_strDestination)
+        /// <param name="p_objFrmMain">Main Form</param>
+        /// <param name="p_hshFolderList">List of selected mailboxes</param>
+        public ExportView(Frmain p_objFrmMain, bool p_blIsPublicStore, Hashtable p_hshFolderList, string p_strDestination)
         {
             this.objTag = new TagProperties();
             this.InitializeComponent();
@@ -123,8 +123,8 @@ namespace PrinoVex.Recovery.EDB.Controls
             }
 
             this.m_hshSelectedMailboxes = p_hshFolderList;
-            this.m_objFrmMain = m_objFrmMain;
-            m_objFrmMain.ExportClicked += new Frmain.ExportClickedEventHandler(this.ExportClickedMethod);
+            this.m_objFrmMain = p_objFrmMain;
+            p_objFrmMain.ExportClicked += new Frmain.ExportClickedEventHandler(this.ExportClickedMethod);
             this.objExportOptions = new ExportOptions();
             this.objExportOptions.ExportMailboxesClicked += new ExportOptions.ExportMailboxesEventHandler(this.ExportMailboxes);
             this.objExportOptions.ExportMailboxesToExchangeClicked += new ExportOptions.ExportMailboxesToExchangeEventHandler(this.ExportMailboxesToExchange);
@@ -324,9 +324,9 @@ namespace PrinoVex.Recovery.EDB.Controls
                 // minute and second, joined with underscores. The parts are not zero-padded, so a
                 // time of 9:07:03 ends the name with "_9_7_3". Two exports started in the same
                 // second resolve to the same folder.
-                string logDirectoryName = ConfigurationManager.ExportDirectoryName + "_" + dtime.Day.ToString() + "_" + dtime.Month.ToString() + "_" + dtime.Year + "_" + dtime.Hour + "_" + dtime.Minute + "_" + dtime.Second;
-                Directory.CreateDirectory(objExportOptions.m_strDestination + "\\" + logDirectoryName);
-                this.objExportProgress = new ExportProgress(objExportOptions.m_strDestination + "\\" + logDirectoryName, this.IsPublicStore);
+                string exportDirectoryName = ConfigurationManager.ExportDirectoryName + "_" + dtime.Day.ToString() + "_" + dtime.Month.ToString() + "_" + dtime.Year + "_" + dtime.Hour + "_" + dtime.Minute + "_" + dtime.Second;
+                Directory.CreateDirectory(objExportOptions.m_strDestination + "\\" + exportDirectoryName);
+                this.objExportProgress = new ExportProgress(objExportOptions.m_strDestination + "\\" + exportDirectoryName, this.IsPublicStore);
             }
             else
             {
@@ -571,7 +571,7 @@ namespace PrinoVex.Recovery.EDB.Controls
                         if (!tempMailboxName.Contains("/o") && !tempMailboxName.Contains("/ou"))
                         {
                             objTag.folderID = edbMailbox.strMailBoxId;
-                            objTag.MailboxName = tempMailboxName.ToString();
+                            objTag.MailboxName = tempMailboxName;
 
                             int row = this.objExportOptions.dataGridViewBeforeSelect.Rows.Add(objTag.MailboxName);
 
@@ -660,7 +660,7 @@ namespace PrinoVex.Recovery.EDB.Controls
                         if (!tempMailboxName.Contains("/o") && !tempMailboxName.Contains("/ou"))
                         {
                             objTag.folderID = edbMailbox.strMailBoxId;
-                            objTag.MailboxName = tempMailboxName.ToString();
+                            objTag.MailboxName = tempMailboxName;
 
                             int row = this.objExportOptions.dataGridViewBeforeSelect.Rows.Add(objTag.MailboxName);
 
